@@ -141,7 +141,7 @@ namespace GALLANIX.WebServer.Controllers
             int mode = -1;
             mode = GetConvertParameter<int>("mode", mode, nameof(UpdateOneDriveV1AzureProperties));
             string appId = string.Empty;
-            appId = base.GetConvertParameter<string>("appId", string.Empty);          
+            appId = base.GetConvertParameter<string>("appId", string.Empty, nameof(UpdateOneDriveV1AzureProperties));          
             return Ok(new CVOffice365().UpdateOneDriveV1AzureProperties(request, mode, appId));
         }
 
